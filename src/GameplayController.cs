@@ -69,6 +69,12 @@ public class GameplayController : MonoBehaviour
         healthBarTexRect = new Rect(Screen.width - 300, 25, playerScript.getEnergy()/6 * 300, 40);
     }
 
+    void Start()
+    {
+        TerrainManager.instance.Initialize();
+        SwitchToIntro();
+    }
+
     void OnGUI()
     {
     }

@@ -380,6 +380,8 @@ public class MeshUtil : MonoBehaviour {
     
     public void ChangeTriToDead(int index)
     {
+        for (int k = 0; k < 3; k++) mvcolors[mvtris[index + k]] = Color.black;
+        meshDirty = true;
     }
     public void ChangeSlotToDead(int index)
     {

@@ -57,3 +57,47 @@ public class DeathPoint {
 		rotation = r;
 	}
 }
+
+/// <summary>
+/// Writes deaths and the win to the save file, and places the flower and grave of each saved death
+/// when the scene starts.
+/// </summary>
+public class SaveController : MonoBehaviour {
+	public string fileName = "save.xml";
+
+	public static SaveController instance {get; private set;}
+
+	void Awake() {
+		instance = this;
+	}
+
+	void Start() {
+		SaveDataContainer data = SaveDataContainer.Load(SavePath());
+		foreach(DeathPoint d in data.deathPoints) {
+			GameObject flower = Instantiate(GameplayController.instance.deathFlower) as GameObject;
+			flower.transform.position = d.point;
+			GameObject grave = Instantiate(GameplayController.instance.graveStone) as GameObject;
+			grave.transform.position = d.shiftPoint;
+			grave.transform.Rotate(d.rotation);
+			GameplayController.instance.graveStones.Add(grave);
+		}
+	}
+
+	string SavePath() {
+		return Path.Combine(Application.persistentDataPath, fileName);
+	}
+
+	public bool HasSave() {
+		return File.Exists(SavePath());
+	}
+
+	public void SaveData(Vector3 flowerPos, Vector3 gravePos, Vector3 rotation, bool won) {
+		SaveDataContainer data = SaveDataContainer.Load(SavePath());
+		if(won) {
+			data.won = 1;
+		} else {
+			data.deathPoints.Add(new DeathPoint(flowerPos, gravePos, rotation));
+		}
+		data.Save(SavePath());
+	}
+}
