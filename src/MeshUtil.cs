@@ -96,7 +96,7 @@ public class MeshUtil : MonoBehaviour {
     private bool updateTerrain = true;
 	public GrassOnMesh grassOnMesh;
     public Camera camera;
-	public int sqVisibleDistance;
+	public int sqVisibleDistance = 10000;
 	
     private bool playerHere = false;
     private bool meshDirty = false;

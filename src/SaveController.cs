@@ -60,7 +60,8 @@ public class DeathPoint {
 
 /// <summary>
 /// Writes deaths and the win to the save file, and places the flower and grave of each saved death
-/// when the scene starts.
+/// when the scene starts. The saved points are the spots the death scene placed them from, so they
+/// are placed on the ground below again.
 /// </summary>
 public class SaveController : MonoBehaviour {
 	public string fileName = "save.xml";
@@ -75,9 +76,9 @@ public class SaveController : MonoBehaviour {
 		SaveDataContainer data = SaveDataContainer.Load(SavePath());
 		foreach(DeathPoint d in data.deathPoints) {
 			GameObject flower = Instantiate(GameplayController.instance.deathFlower) as GameObject;
-			flower.transform.position = d.point;
+			Util.instance.PhysicsPlaceObject(d.point, flower);
 			GameObject grave = Instantiate(GameplayController.instance.graveStone) as GameObject;
-			grave.transform.position = d.shiftPoint;
+			Util.instance.PhysicsPlaceObject(d.shiftPoint, grave, false);
 			grave.transform.Rotate(d.rotation);
 			GameplayController.instance.graveStones.Add(grave);
 		}
