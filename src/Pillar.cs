@@ -213,12 +213,13 @@ public class Pillar : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The fade lasts 0.05 s, and lit is only set at the end, so Update may restart it on each
-	/// frame until then. The fade stops short of the last value, because the loop exits before
+	/// The fade lasts 0.05 s, and lit is set at its start, so Update starts it once for each
+	/// change of selection. The fade stops short of the last value, because the loop exits before
 	/// timer reaches 0.05.
 	/// </summary>
 	IEnumerator TurnLight(bool up, Light light) 
 	{
+		lit = up;
 		float timer = 0f;
 		while(timer < 0.05f)
 		{
@@ -226,7 +227,6 @@ public class Pillar : MonoBehaviour {
 			timer += Time.deltaTime;
 			yield return null;
 		}
-		lit = up;
 	}
 
 	//for special items with two buttons
