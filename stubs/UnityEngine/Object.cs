@@ -34,14 +34,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Host.Clone((GameObject)original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			GameObject copy = Host.Clone((GameObject)original);
-			copy.transform.position = position;
-			copy.transform.rotation = rotation;
-			return copy;
-		}
-
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return Host.FindObjectsOfType<T>(); }
@@ -231,7 +223,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
