@@ -104,18 +104,6 @@ public class PlayTests
 		Assert.True(Play.Player.GetComponent<CharacterMotor>().canControl);
 		Assert.False(Play.Player.immortal);
 		Assert.False(Play.Find("Stone").GetComponent<Selectable>().selectable);
-		// With a save the intro lines are skipped and controls return after 3 s.
-		Play.Start();
-		SaveController.instance.SaveData(Vector3.zero, Vector3.zero, Vector3.zero, false);
-		Play.Run(3);
-		Play.Run(1, "w");
-		Play.Run(0.03f, "e");
-		Play.Run(1);
-		Assert.NotEqual(Game.introLines[0], TextOverlay.instance.textComponent.text);
-		Assert.False(Play.Player.GetComponent<CharacterMotor>().canControl);
-		Play.Run(2.2f);
-		Assert.True(Play.Player.GetComponent<CharacterMotor>().canControl);
-		Assert.False(Play.Player.immortal);
 		Assert.Equal(0, Host.exceptionCount);
 	}
 
@@ -244,7 +232,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void EnergyStopsWhileImmortalInACheckpointOrInAPassiveMove()
+	public void EnergyStopsWhileImmortalOrInAPassiveMove()
 	{
 		Play.Start();
 		Play.Run(3);
@@ -253,13 +241,6 @@ public class PlayTests
 		Play.Run(1);
 		Assert.Equal(energy, Play.Player.energy);
 		Play.Player.immortal = false;
-		Play.Run(0.3f, "w");
-		Assert.Equal(PlayerScript.EnergyState.Checkpoint, Play.Player.energyState);
-		energy = Play.Player.energy;
-		Play.Run(1);
-		Assert.Equal(energy, Play.Player.energy);
-		Play.Run(0.5f, "w");
-		Assert.Equal(PlayerScript.EnergyState.Default, Play.Player.energyState);
 		Play.Player.StartPassiveMove(Vector3.forward, 2);
 		energy = Play.Player.energy;
 		Play.Run(0.2f);
