@@ -7,7 +7,6 @@ using Xunit;
 
 public class PartTests
 {
-	static void Near(float expected, float actual, float tolerance = 0.2f) { Assert.InRange(actual, expected - tolerance, expected + tolerance); }
 	static GameObject Box(string tag, Vector3 at)
 	{
 		GameObject go = new GameObject(tag);
@@ -132,13 +131,13 @@ public class PartTests
 		Transform creature = Play.Find("Creature").transform;
 		creature.GetComponent<Link>().canKillSlot = false;
 		Play.Run(1);
-		Near(-7, creature.position.z);
+		Assert.Equal(-7, creature.position.z, 0.2f);
 		creature.GetComponent<Edible>().Die();
 		Play.Run(1);
-		Near(-7, creature.position.z);
+		Assert.Equal(-7, creature.position.z, 0.2f);
 		creature.GetComponent<Edible>().Reset();
 		Play.Run(1);
-		Near(-6, creature.position.z);
+		Assert.Equal(-6, creature.position.z, 0.2f);
 		Assert.Equal(0, Host.exceptionCount);
 	}
 
@@ -165,10 +164,10 @@ public class PartTests
 
 		pillar.StartMoveUp(1);
 		Play.Run(1.5f);
-		Near(4, go.transform.position.y);
+		Assert.Equal(4, go.transform.position.y, 0.2f);
 		pillar.StartMoveDown(4);
 		Play.Run(2);
-		Near(2, go.transform.position.y);
+		Assert.Equal(2, go.transform.position.y, 0.2f);
 
 		selectable.selected = true;
 		Play.Run(0.2f);
@@ -200,14 +199,14 @@ public class PartTests
 		IntroStone intro = stone.GetComponent<IntroStone>();
 		intro.MoveStone();
 		Play.Run(5.2f);
-		Near(18, stone.transform.position.y, 0.3f);
+		Assert.Equal(18, stone.transform.position.y, 0.3f);
 		intro.SplitStone();
 		Play.Run(5.2f);
-		Near(3, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x);
+		Assert.Equal(3, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x, 0.2f);
 		Assert.False(stone.GetComponent<Renderer>().enabled);
 		intro.SplitStone(true);
 		Play.Run(5.2f);
-		Near(0, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x);
+		Assert.Equal(0, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x, 0.2f);
 		Assert.True(stone.GetComponent<Renderer>().enabled);
 		intro.ShowSplitOnly();
 		Assert.False(stone.GetComponent<Renderer>().enabled);
@@ -262,8 +261,8 @@ public class PartTests
 		TriSlot[] slots = Play.Ground.GetSlotArray();
 		Assert.Equal(2, slots.Count(s => s != null));
 		Assert.Equal(new[] { 0, 6 }, slots[3].neighbors);
-		Near(-15f - 5f / 3, slots[3].midpoint.x, 0.01f);
-		Near(-20f + 5f / 3, slots[3].midpoint.z, 0.01f);
+		Assert.Equal(-15f - 5f / 3, slots[3].midpoint.x, 0.01f);
+		Assert.Equal(-20f + 5f / 3, slots[3].midpoint.z, 0.01f);
 		TriSlotContainer container = new TriSlotContainer();
 		container.Meshes.Add(new MeshData(list));
 		string path = Path.Combine(data, "trislots.xml");

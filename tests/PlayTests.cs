@@ -9,8 +9,7 @@ public class PlayTests
 {
 	static GameplayController Game { get { return GameplayController.instance; } }
 	static bool Playing(AudioSource[] sources) { return sources.Any(a => a.isPlaying); }
-	static void Near(float expected, float actual, float tolerance = 0.005f) { Assert.InRange(actual, expected - tolerance, expected + tolerance); }
-	static void At(float x, float z) { Near(x, Play.Player.transform.position.x, 0.01f); Near(z, Play.Player.transform.position.z, 0.01f); }
+	static void At(float x, float z) { Assert.Equal(x, Play.Player.transform.position.x, 0.01f); Assert.Equal(z, Play.Player.transform.position.z, 0.01f); }
 	static Color Colour(string name) { return Play.Find(name).GetComponent<Renderer>().material.color; }
 
 	/// <summary>From the start: both pillars collected, the ending lines played and the stone split.</summary>
@@ -97,7 +96,7 @@ public class PlayTests
 		Play.Run(3);
 		Assert.Equal(Game.introLines[1], TextOverlay.instance.textComponent.text);
 		Play.Run(8);
-		Near(2, Play.Find("Pillar1").transform.position.y, 0.1f);
+		Assert.Equal(2, Play.Find("Pillar1").transform.position.y, 0.1f);
 		Assert.False(Play.Player.GetComponent<CharacterMotor>().canControl);
 		Assert.True(Play.Player.immortal);
 		Play.Run(10);
@@ -114,9 +113,9 @@ public class PlayTests
 		Play.Run(3);
 		float energy = Play.Player.energy;
 		Play.Run(1);
-		Near(energy - 0.02f, Play.Player.energy, 0.0005f);
-		Near(1 - Play.Player.energy, DisplayController.instance.vignetting, 0.0001f);
-		Near(Mathf.Lerp(500, 22000, Play.Player.energy), AudioSwitcher.instance.lowPassFilter.cutoffFrequency, 1);
+		Assert.Equal(energy - 0.02f, Play.Player.energy, 0.0005f);
+		Assert.Equal(1 - Play.Player.energy, DisplayController.instance.vignetting, 0.0001f);
+		Assert.Equal(Mathf.Lerp(500, 22000, Play.Player.energy), AudioSwitcher.instance.lowPassFilter.cutoffFrequency, 1);
 		// Low energy before Main gives no flower hint.
 		Play.Player.energy = 0.3f;
 		Play.Run(1);
@@ -146,7 +145,7 @@ public class PlayTests
 		Edible flower1 = Play.Find("Flower1").GetComponent<Edible>();
 		float energy = Play.Player.energy;
 		Play.Run(0.03f, "e");
-		Near(energy + 0.3f, Play.Player.energy);
+		Assert.Equal(energy + 0.3f, Play.Player.energy, 0.005f);
 		Assert.False(flower1.alive);
 		Play.Run(0.1f);
 		Assert.True(flower1.GetComponent<Link>().linkedTriSlot.isDead());
