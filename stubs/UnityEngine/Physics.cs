@@ -107,10 +107,10 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			hit.distance = float.PositiveInfinity;
 			int[] tris = sharedMesh.triangles;
-			Vector3[] verts = sharedMesh.vertices;
+			Vector3[] verts = Array.ConvertAll(sharedMesh.vertices, transform.TransformPoint);
 			for (int i = 0; i + 2 < tris.Length; i += 3)
 			{
-				Vector3 a = transform.TransformPoint(verts[tris[i]]), b = transform.TransformPoint(verts[tris[i + 1]]), c = transform.TransformPoint(verts[tris[i + 2]]);
+				Vector3 a = verts[tris[i]], b = verts[tris[i + 1]], c = verts[tris[i + 2]];
 				Vector3 e1 = b - a, e2 = c - a, p = Vector3.Cross(ray.direction, e2);
 				float det = Vector3.Dot(e1, p);
 				if (Math.Abs(det) < 1e-9f) continue;
