@@ -25,7 +25,7 @@ public static class Program
 		}
 	}
 
-	/// <summary>Holds the line's keys (w, a, s, d, e), mouse0, and mousex=N / mousey=N axis values.</summary>
+	/// <summary>Holds the line's keys (w, a, s, d, e), mouse0, and mousex=N axis values.</summary>
 	public static void Hold(string[] words)
 	{
 		for (int i = 1; i < words.Length; i++)
@@ -33,7 +33,6 @@ public static class Program
 			string[] pair = words[i].Split('=');
 			if (pair[0] == "mouse0") Input.SetMouseButton(0, true);
 			else if (pair[0] == "mousex") Input.SetAxis("Mouse X", float.Parse(pair[1], CultureInfo.InvariantCulture));
-			else if (pair[0] == "mousey") Input.SetAxis("Mouse Y", float.Parse(pair[1], CultureInfo.InvariantCulture));
 			else Input.SetKey(pair[0], true);
 		}
 	}

@@ -100,10 +100,10 @@ public static class Scene
 		terrainManager.flowerParent = flowers;
 		Flower("Flower1", new Vector3(-3, 1, -10), flowers);
 		Flower("Flower2", new Vector3(3, 1, -10), flowers);
-		GameObject creature = Flower("Creature", new Vector3(-12, 0.5f, -8), null);
+		GameObject creature = Flower("Creature", new Vector3(-12, 1, -8), null);
 		creature.AddComponent<NavMeshAgent>().speed = 1;
 		creature.AddComponent<MovingNpc>().target = new GameObject("CreatureTarget").transform;
-		creature.GetComponent<MovingNpc>().target.position = new Vector3(-12, 0.5f, 10);
+		creature.GetComponent<MovingNpc>().target.position = new Vector3(-12, 1, 10);
 
 		GameObject checkpoint = new GameObject("Checkpoint");
 		checkpoint.tag = "checkpoint";

@@ -128,16 +128,22 @@ public class PartTests
 	public void CreatureWalksStopsWhenEatenAndWalksAgain()
 	{
 		Play.Start();
+		Play.Run(3);
+		Play.Run(0.3f, "w");
 		Transform creature = Play.Find("Creature").transform;
-		creature.GetComponent<Link>().canKillSlot = false;
+		Play.Run(0.03f, "mousex=-3.65"); // from (0, -13.2) toward the creature at (-12, -4.7)
+		Assert.Equal("Creature", Play.Player.selectedObject.name);
+		float energy = Play.Player.energy;
+		Play.Run(0.03f, "e");
+		Assert.Equal(energy + 0.3f, Play.Player.energy, 0.005f);
+		Vector3 eatenAt = creature.position;
 		Play.Run(1);
-		Assert.Equal(-7, creature.position.z, 0.2f);
-		creature.GetComponent<Edible>().Die();
+		Assert.Equal(eatenAt, creature.position);
+		Assert.True(creature.GetComponent<Link>().linkedTriSlot.isDead());
+		Play.Player.GoToPreviousCheckpoint();
+		Assert.False(creature.GetComponent<Link>().linkedTriSlot.isDead());
 		Play.Run(1);
-		Assert.Equal(-7, creature.position.z, 0.2f);
-		creature.GetComponent<Edible>().Reset();
-		Play.Run(1);
-		Assert.Equal(-6, creature.position.z, 0.2f);
+		Assert.Equal(eatenAt.z + 1, creature.position.z, 0.2f);
 		Assert.Equal(0, Host.exceptionCount);
 	}
 
