@@ -264,6 +264,8 @@ public class GrassCell
             }
         }
 
+        if (m_mesh)
+            Object.Destroy(m_mesh);
         m_mesh = new Mesh();
         m_mesh.vertices = aVertices;
         m_mesh.normals = aNormals;

@@ -91,7 +91,8 @@ public class IntroStone : MonoBehaviour {
 			timer += Time.deltaTime;
 			yield return null;
 		}
-		audio.Stop();
+		if(audio)
+			audio.Stop();
 	}
 
 	public void SplitStone(bool close = false)
@@ -125,11 +126,11 @@ public class IntroStone : MonoBehaviour {
 		{
 			// Slerp interpolates the positions as vectors around the world origin, so the halves
 			// travel along a curved path rather than a straight line.
-			leftEndPos = Vector3.Slerp (origLeftPos, curLeftEndPos, timer/maxTimer);
-			rightEndPos = Vector3.Slerp (origRightPos, curRightEndPos, timer/maxTimer);
+			Vector3 leftPos = Vector3.Slerp (origLeftPos, curLeftEndPos, timer/maxTimer);
+			Vector3 rightPos = Vector3.Slerp (origRightPos, curRightEndPos, timer/maxTimer);
 			
-			splitLeft.transform.position = leftEndPos;
-			splitRight.transform.position = rightEndPos;
+			splitLeft.transform.position = leftPos;
+			splitRight.transform.position = rightPos;
 			
 			timer += Time.deltaTime;
 			yield return null;
@@ -141,10 +142,10 @@ public class IntroStone : MonoBehaviour {
 		if(close)
 		{
 			// The whole pillar is shown again before the halves are hidden, and the halves stay
-			// active for 5 more seconds so their dust can fade out.
+			// active for 5 more seconds so their dust can fade out, unless it split again by then.
 			ActivateMainPillar(true);
-			CoroutineHelper.instance.DoWaitForSeconds(5f, ()=>{splitLeft.SetActive(false);});
-			CoroutineHelper.instance.DoWaitForSeconds(5f, ()=>{splitRight.SetActive(false);});
+			CoroutineHelper.instance.DoWaitForSeconds(5f, ()=>{if(collider.enabled) splitLeft.SetActive(false);});
+			CoroutineHelper.instance.DoWaitForSeconds(5f, ()=>{if(collider.enabled) splitRight.SetActive(false);});
 		}
 
 		audio.Stop();

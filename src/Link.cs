@@ -55,8 +55,7 @@ public class Link : MonoBehaviour {
                 edibleComponent.Die();
             }
         }
-        // linkedObjectTriggered makes the linked object fire only once per death; Reset does not
-        // clear this flag.
+        // linkedObjectTriggered makes the linked object fire only once per death; Reset clears it.
         if(linkedObject && !edibleComponent.alive && !linkedObjectTriggered)
         {
             Debug.Log("triggering linked object");
@@ -80,7 +79,9 @@ public class Link : MonoBehaviour {
 
     public void Reset()
     {
-        edibleComponent.Reset();
+        if (edibleComponent)
+            edibleComponent.Reset();
         ResetLinkedObject();
+        linkedObjectTriggered = false;
     }
 }

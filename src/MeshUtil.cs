@@ -138,9 +138,10 @@ public class MeshUtil : MonoBehaviour {
             slot.midpoint = GetMidpointFromIndex(slot.index);
             slot.neighbors = dat.neighbors;
             slot.savedState = dat.savedState;
-            slotsInMesh[slot.index] = slot;
+            AddToSlotArray(slot.index, slot);
 		}
 		LinkToSlots();
+		meshProgressData = new MeshProgressData(groundIndex);
 	}
 
     private void ProcessMesh()
@@ -414,12 +415,12 @@ public class MeshUtil : MonoBehaviour {
         return false;
     }
     /// <summary>
-    /// A miss returns -1 and is used as an array index here.
+    /// Returns -1 when the ray misses or hits no triangle of a mesh.
     /// </summary>
     public int GetTri(GameObject playerObj)
     {
         int tri = DetectTri(playerObj.transform.position, playerObj.transform.TransformDirection(Vector3.down));
-        if (slotsInMesh [tri] != null)
+        if (tri >= 0 && slotsInMesh [tri] != null)
             return tri;
         return -1;
     }
@@ -439,7 +440,7 @@ public class MeshUtil : MonoBehaviour {
 		RaycastHit hit2;
         // The null check keeps the player on a valid slot only; currentTri stays -1 otherwise, and
         // onDead then reports false.
-        if (Physics.Raycast(playerObj.transform.position, playerObj.transform.TransformDirection(Vector3.down), out hit2) && slotsInMesh[hit2.triangleIndex*3] != null)
+        if (Physics.Raycast(playerObj.transform.position, playerObj.transform.TransformDirection(Vector3.down), out hit2) && hit2.triangleIndex >= 0 && slotsInMesh[hit2.triangleIndex*3] != null)
         {
             thisTri = hit2.triangleIndex * 3;
         }

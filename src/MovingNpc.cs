@@ -24,7 +24,7 @@ public class MovingNpc : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	    if(targetUpdates)
+	    if(targetUpdates && agent)
 	    {
             agent.SetDestination(target.position);
 	    }

@@ -195,7 +195,7 @@ public class Pillar : MonoBehaviour {
 
                 CoroutineHelper.instance.DoWaitForSeconds(5.0f, () =>
                 {
-                    dust.SetActive(false);
+                    if (moveState == MoveState.None) dust.SetActive(false);
                 });
             }
             return;
@@ -213,13 +213,13 @@ public class Pillar : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The fade lasts 0.05 s, and lit is set at its start, so Update starts it once for each
-	/// change of selection. The fade stops short of the last value, because the loop exits before
+	/// The fade lasts 0.05 s, and lit is set at its start for the button light alone, so Update
+	/// starts it once for each change of selection. The fade stops short of the last value, because the loop exits before
 	/// timer reaches 0.05.
 	/// </summary>
 	IEnumerator TurnLight(bool up, Light light) 
 	{
-		lit = up;
+		if(light == buttonLight) lit = up;
 		float timer = 0f;
 		while(timer < 0.05f)
 		{
@@ -269,7 +269,7 @@ public class Pillar : MonoBehaviour {
 	        }
 	        else
 	        {
-	            origin = end;
+	            origin = origin == start ? end : start;
 	            dir = (-1) * dir;
 	        }
 	        timer += Time.deltaTime;

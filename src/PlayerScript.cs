@@ -279,7 +279,7 @@ public class PlayerScript : MonoBehaviour {
 	}
 
 	public void SetInCutscene(bool inCutscene) {
-		controlState = ControlState.Cutscene;
+		controlState = inCutscene ? ControlState.Cutscene : ControlState.Default;
 		EnableControls(!inCutscene);
 		energyState = inCutscene ? EnergyState.Stopped : EnergyState.Default;
 	}

@@ -98,6 +98,10 @@ public class PartTests
 		Assert.Equal(new Vector3(5, 2, 5), p.transform.position);
 		Assert.True(p.GetComponent<CharacterMotor>().canControl && p.GetComponent<MouseLook>().enabled);
 		Assert.False(p.immortal || Screen.showCursor || WaypointController.instance.waypointUI.activeSelf);
+		p.SetInCutscene(true);
+		Assert.True(p.isInCutscene());
+		p.SetInCutscene(false);
+		Assert.False(p.isInCutscene());
 	}
 
 	[Fact]
@@ -189,9 +193,11 @@ public class PartTests
 		Assert.Equal(7, light.range);
 		Assert.Equal(3, light.intensity);
 
-		pillar.makeBeam(go.transform.position + new Vector3(0, 0, 30), 0.1f);
+		pillar.makeBeam(go.transform.position + new Vector3(0, 0, 30), 0.5f);
 		Play.Run(0.1f);
 		Assert.True(trail.transform.position.z > 5);
+		Play.Run(0.4f); // out 30, back 30, out again
+		Assert.InRange(trail.transform.position.z, 5, 25);
 		pillar.destroyBeam();
 		Assert.False(trail.GetComponent<TrailRenderer>().enabled);
 		Assert.Equal(0, Host.exceptionCount);
@@ -214,6 +220,9 @@ public class PartTests
 		Play.Run(5.2f);
 		Assert.Equal(0, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x, 0.2f);
 		Assert.True(stone.GetComponent<Renderer>().enabled);
+		intro.SplitStone();
+		Play.Run(5.2f);
+		Assert.Equal(3, intro.splitRight.transform.position.x - intro.splitLeft.transform.position.x, 0.2f);
 		intro.ShowSplitOnly();
 		Assert.False(stone.GetComponent<Renderer>().enabled);
 		Assert.True(intro.splitLeft.activeSelf && intro.splitRight.activeSelf);
@@ -263,12 +272,17 @@ public class PartTests
 	{
 		string data = Play.Start();
 		List<TriSlotData> list = new List<TriSlotData> { new TriSlotData(3, new List<int> { 0, 6 }, new State()), new TriSlotData(0, new List<int> { 3 }, new State()) };
-		Play.Ground.InitializeFromMetadata(list);
-		TriSlot[] slots = Play.Ground.GetSlotArray();
+		GameObject copy = new GameObject("Ground copy");
+		copy.AddComponent<MeshFilter>().mesh = Play.Ground.GetComponent<MeshFilter>().mesh;
+		MeshUtil ground = copy.AddComponent<MeshUtil>();
+		ground.InitializeFromMetadata(list);
+		TriSlot[] slots = ground.GetSlotArray();
 		Assert.Equal(2, slots.Count(s => s != null));
 		Assert.Equal(new[] { 0, 6 }, slots[3].neighbors);
 		Assert.Equal(-15f - 5f / 3, slots[3].midpoint.x, 0.01f);
 		Assert.Equal(-20f + 5f / 3, slots[3].midpoint.z, 0.01f);
+		ground.ChangeSlotToDead(3);
+		Assert.Equal(3, Assert.Single(ground.GetProgressData().getDeadSlots()).index);
 		TriSlotContainer container = new TriSlotContainer();
 		container.Meshes.Add(new MeshData(list));
 		string path = Path.Combine(data, "trislots.xml");
@@ -309,6 +323,14 @@ public class PartTests
 		Assert.All(slots.Where(s => s != null), s => Assert.All(s.neighbors, n => Assert.Contains(s.index, slots[n].neighbors)));
 		Assert.Equal(162, ground.DetectTri(slots[162].midpoint + Vector3.up * 5, Vector3.down));
 		Assert.Equal(-1, ground.DetectTri(new Vector3(100, 5, 100), Vector3.down));
+		Box("Untagged", new Vector3(100, 0, 100)).GetComponent<BoxCollider>().isTrigger = false;
+		Play.Player.transform.position = new Vector3(100, 5, 100);
+		Assert.Equal(-1, ground.GetTri(Play.Player.gameObject));
+		PlayerMeshData d = new PlayerMeshData();
+		ground.UpdatePlayerMeshData(ref d);
+		Assert.Equal(-1, d.currentTri);
+		Play.Player.transform.position = new Vector3(100, 5, 200);
+		Assert.Equal(-1, ground.GetTri(Play.Player.gameObject));
 	}
 
 	[Fact]
