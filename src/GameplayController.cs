@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-#pragma warning disable 168
-#pragma warning disable 219
 public class GameplayController : MonoBehaviour
 {
     public enum GameStage
@@ -248,11 +246,11 @@ public class GameplayController : MonoBehaviour
             CoroutineHelper.instance.DoWaitForSeconds(3, PlayInstructions2);
         } else
         {
-            CoroutineHelper.instance.DoWaitForSeconds(4, Argh);
+            CoroutineHelper.instance.DoWaitForSeconds(4, PlayInstructionLines);
         }
     }
 
-    public void Argh()
+    public void PlayInstructionLines()
     {
         TextOverlay.instance.PlayText(instructionsLines, PlayInstructions2);
     }
@@ -316,7 +314,6 @@ public class GameplayController : MonoBehaviour
         float timer = 0;
 
         yield return new WaitForSeconds(2);
-        float fadeTime = TextOverlay.instance.textFadeTime;
         timer = 0;
         while (timer < 3)
         {
@@ -346,9 +343,6 @@ public class GameplayController : MonoBehaviour
             flower.GetComponent<Edible>().Bloom();
             flower.GetComponent<Selectable>().selectable = false;
 
-            
-            Vector3 savedPos = Camera.main.transform.position;
-            Quaternion savedRot = Camera.main.transform.rotation;
 
             Camera.main.transform.rotation = cutCamera.transform.rotation;
             Camera.main.transform.position = cutCamera.transform.position;
@@ -392,7 +386,6 @@ public class GameplayController : MonoBehaviour
     private IEnumerator PlayWinEnding1()
     {
         Debug.Log("playing win ending!");
-        float timer = 0;
         playingEnding = true;
         ymanaPillar.GetComponent<IntroStone>().SplitStone(false);
         yield return new WaitForSeconds(0.6f);
@@ -412,14 +405,11 @@ public class GameplayController : MonoBehaviour
 
 
         float timer = 0;
-        float animationTime = 0.375f;
         TerrainManager.instance.EnableTerrainUpdate(false);
         playerScript.EnableControls(false);
         Vector3 bigScale = 2 * Vector3.one;
         ymanaFlower.GetComponent<Edible>().Die();
 
-        Vector3 tempPos = Camera.main.transform.position;
-        Quaternion tempRot = Camera.main.transform.rotation;
         playerScript.toggleCameraHeadFollow(true, false, ymanaParentJoint);
 
 
