@@ -437,12 +437,12 @@ public class MeshUtil : MonoBehaviour {
 	public void UpdatePlayerMeshData(ref PlayerMeshData data)
 	{
 		int thisTri = -1;
-		RaycastHit hit2;
+		RaycastHit hit;
         // The null check keeps the player on a valid slot only; currentTri stays -1 otherwise, and
         // onDead then reports false.
-        if (Physics.Raycast(playerObj.transform.position, playerObj.transform.TransformDirection(Vector3.down), out hit2) && hit2.triangleIndex >= 0 && slotsInMesh[hit2.triangleIndex*3] != null)
+        if (Physics.Raycast(playerObj.transform.position, playerObj.transform.TransformDirection(Vector3.down), out hit) && hit.triangleIndex >= 0 && slotsInMesh[hit.triangleIndex*3] != null)
         {
-            thisTri = hit2.triangleIndex * 3;
+            thisTri = hit.triangleIndex * 3;
         }
 		data.currentTri = thisTri;
 		data.onDead = IsTriDead(thisTri);

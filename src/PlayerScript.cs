@@ -79,7 +79,7 @@ public class PlayerScript : MonoBehaviour {
 
 	void Start () {
 		playerMeshData = new PlayerMeshData();
-		screenRay = new Vector3(Screen.width * .5f, Screen.height * .5f, 0);
+		screenCenter = new Vector3(Screen.width * .5f, Screen.height * .5f, 0);
 		characterMotor = GetComponent<CharacterMotor>();
 	}
 
@@ -186,7 +186,7 @@ public class PlayerScript : MonoBehaviour {
 	/// early, so Select is not repeated every frame.
 	/// </summary>
 	void UpdateSelection() {
-		Ray ray = Camera.main.ScreenPointToRay(screenRay);	        	
+		Ray ray = Camera.main.ScreenPointToRay(screenCenter);	        	
 		RaycastHit hit;
 		if(Physics.Raycast(ray, out hit, 40f)) {
 			if(hit.collider.GetComponent<Selectable>() && hit.collider.GetComponent<Selectable>().selectable) {
@@ -319,11 +319,11 @@ public class PlayerScript : MonoBehaviour {
 			stepIndex++;
 			if(stepIndex > 1) stepIndex = 0;
 
-			bool noSoil = true;
+			bool soil = true;
 			// Soil sound is off in the Intro, on a dead triangle, or when no triangle is current
 			// (-1).
-			if(GameplayController.instance.gameStage == GameplayController.GameStage.Intro || playerMeshData.onDead || playerMeshData.currentTri == -1) noSoil = false;
-			AudioSwitcher.instance.PlayFootstep(stepIndex, noSoil);
+			if(GameplayController.instance.gameStage == GameplayController.GameStage.Intro || playerMeshData.onDead || playerMeshData.currentTri == -1) soil = false;
+			AudioSwitcher.instance.PlayFootstep(stepIndex, soil);
 
 			stepTimer = 0;
 		}
@@ -406,7 +406,7 @@ public class PlayerScript : MonoBehaviour {
     	energyLoss = l;
     }
 
-    private Vector3 screenRay;
+    private Vector3 screenCenter;
 
     /// <summary>
     /// overrideParent is applied only when given. translate and rotate are always overwritten, and

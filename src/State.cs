@@ -4,23 +4,22 @@ using UnityEngine;
 /// Holds two flags fixed at construction. The parameterless constructor leaves both false.
 /// </summary>
 public class State {
-	private bool tState = false;
-	private bool lState = false;
+	private bool tileState = false;
+	private bool linkState = false;
 
 	public State() {
-		return;
 	}
 
-	public State(bool t, bool l) {
-		tState = t;
-		lState = l;
+	public State(bool tile, bool link) {
+		tileState = tile;
+		linkState = link;
 	}
 
 	public bool getTileState() {
-		return tState;
+		return tileState;
 	}
 
 	public bool getLinkState() {
-		return lState;
+		return linkState;
 	}
 }

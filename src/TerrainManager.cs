@@ -106,11 +106,11 @@ public class TerrainManager : MonoBehaviour {
 	/// Every ground is queried, with no early exit. The result is true if any reports the player.
 	/// </summary>
 	public bool HasPlayer() {
-		bool HasPlayer = false;
+		bool hasPlayer = false;
 		foreach (GameObject g in grounds) {
-			HasPlayer = g.GetComponent<Ground>().hasPlayer() || HasPlayer;
+			hasPlayer = g.GetComponent<Ground>().hasPlayer() || hasPlayer;
 		}
-		return HasPlayer;
+		return hasPlayer;
 	}
 	#endregion
 
@@ -148,9 +148,9 @@ public class TerrainManager : MonoBehaviour {
 
 		foreach(Link l in links) {
 			GameObject link = l.gameObject;
-			Vector3 fwd = link.transform.position; //centroid of triangle
+			Vector3 origin = link.transform.position; //centroid of triangle
 			RaycastHit hit;
-			if(Physics.Raycast(fwd, link.transform.TransformDirection(Vector3.down), out hit)) {
+			if(Physics.Raycast(origin, link.transform.TransformDirection(Vector3.down), out hit)) {
 				if(hit.collider.gameObject.GetComponent<Ground>()) { // checks if it's the ground
 					hit.collider.gameObject.GetComponent<MeshUtil>().AddLink(link);// cache by Ground (this is a little proprietary, but mesh util should be a holder of the link)
 					hit.collider.gameObject.GetComponent<Ground>().linksList.Add(link);
