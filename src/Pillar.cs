@@ -47,7 +47,7 @@ public class Pillar : MonoBehaviour {
 
 	private Selectable selectableScript;
 
-	private System.Collections.IEnumerator runningLightCoro;
+	private IEnumerator runningLightCoro;
 
 	void Awake(){
 		if(!initialized)
@@ -263,14 +263,14 @@ public class Pillar : MonoBehaviour {
 	    // its current origin, so it bounces between start and end until time runs out.
 	    while (timer < time)
 	    {
-	        if (Mathf.Abs((beamPoint.transform.position - origin).magnitude) < dist)
+	        if ((beamPoint.transform.position - origin).magnitude < dist)
 	        {
 	            moveBeamPoint(beamPoint.transform.position + Time.deltaTime*150 * dir);
 	        }
 	        else
 	        {
 	            origin = origin == start ? end : start;
-	            dir = (-1) * dir;
+	            dir = -dir;
 	        }
 	        timer += Time.deltaTime;
 	        yield return null;

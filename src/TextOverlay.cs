@@ -91,7 +91,7 @@ public class TextOverlay : MonoBehaviour {
 
 		while(lineCounter < lines.Length) {
 			timer = 0;
-			instance.SetText(lines[lineCounter]);
+			SetText(lines[lineCounter]);
 			//fade in
 			while(timer < textFadeTime) {
 				textColor.a = (timer / textFadeTime);
