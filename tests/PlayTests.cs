@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2-9 played through the example scene, then the energy states they rest on.</summary>
+/// <summary>The game played through the example scene, then the energy states it rests on.</summary>
 public class PlayTests
 {
 	static GameplayController Game { get { return GameplayController.instance; } }
