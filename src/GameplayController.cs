@@ -343,7 +343,6 @@ public class GameplayController : MonoBehaviour
             flower.GetComponent<Edible>().Bloom();
             flower.GetComponent<Selectable>().selectable = false;
 
-
             Camera.main.transform.rotation = cutCamera.transform.rotation;
             Camera.main.transform.position = cutCamera.transform.position;
 
